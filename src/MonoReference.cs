@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public abstract class MonoReference<T> : MonoBehaviour
+	where T: MonoBehaviour
+{
+	private static T instance;
+	public static T Instance {
+		get {
+			return instance;
+		}
+	}
+
+	public void Awake() {
+	    // Unlike MonoPersistent, this does not survive scene loads.
+	    if(instance == null) {
+			instance = gameObject.GetComponent<T>();
+		}
+		OnAwake();
+	}
+
+	public void OnDestroy() {
+		OnDestroyObj();
+		// Any instance that is destroyed clears the static reference, even one that was never
+		// registered.
+		instance = null;
+	}
+    public virtual void OnAwake() { }
+    public virtual void OnDestroyObj() { }
+}

@@ -1,0 +1,8 @@
+public class RegisterResponse : ApiResponse
+{
+	public RegisterResponse()
+	{
+	}
+
+	public long PlayerId { get; set; }
+}

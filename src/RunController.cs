@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty host created on first access to RunController.Instance.
+/// </summary>
+public class RunController : AutoCreateInstance<RunController> {
+
+}
