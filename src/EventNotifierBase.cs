@@ -28,6 +28,7 @@ public class EventNotifier<T> : EventNotifier where T : IEventNotifier, new()
 
 public class EventNotifier : IEventNotifier
 {
+    public static IEventNotifier Instance => field ??= new EventNotifier();
     private readonly Dictionary<string, Dictionary<long, EventListener>> _dict = new Dictionary<string, Dictionary<long, EventListener>>();
 
     public EventListener Listen(string eventType, Action callback)

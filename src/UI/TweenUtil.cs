@@ -89,7 +89,7 @@ namespace UI
             });
         }
 
-        public static void AlphaText(Text text, float from, float to, float time, LeanTweenType tweenType, Action onSuccess)
+        public static void AlphaText(Text text, float from, float to, float time, LeanTweenType tweenType, Action onSuccess = null)
         {
             SetAlpha(text, from);
             LeanTween.alphaText(text.rectTransform, to, time).setEase(tweenType).setIgnoreTimeScale(true).setOnComplete(() =>
@@ -101,7 +101,7 @@ namespace UI
             });
         }
 
-        public static void Scale(GameObject obj, Vector3 from, Vector3 to, float time, LeanTweenType tweenType, Action onSuccess)
+        public static void Scale(GameObject obj, Vector3 from, Vector3 to, float time, LeanTweenType tweenType, Action onSuccess = null)
         {
             obj.transform.localScale = from;
             LeanTween.scale(obj, to, time).setEase(tweenType).setIgnoreTimeScale(true).setOnComplete(() =>

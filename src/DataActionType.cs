@@ -1,0 +1,5 @@
+public enum DataActionType
+{
+    Put,
+    Delete
+}

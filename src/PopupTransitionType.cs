@@ -1,0 +1,7 @@
+public enum PopupTransitionType
+{
+    None,
+    Scale,
+    TopDownOutBounce,
+    BottomUp
+}

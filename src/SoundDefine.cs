@@ -1,0 +1,4 @@
+public static class SoundDefine
+{
+    public const string hangarUpdate = "hangarUpdate";
+}
