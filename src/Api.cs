@@ -27,8 +27,8 @@ public class Api
     
     public void Request<T>(IMessage request, Action<T> onSuccess = null, Action<int> onError = null)
     {
-        // _url is appended to a fixed host, so it must begin with the path separator.
-        var url = "https://api.example" + _url;
+        // _url is appended to Constants.ServerUrl, so it must begin with the path separator.
+        var url = Constants.ServerUrl + _url;
 
         var bytes = new Dictionary<string, string>();
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Sends the JSON built by a ResponseBuilder, so UsingResponse must be called before Request.
+/// Sends the JSON built by a ResponseBuilder if UsingResponse was called, otherwise {"Content": its public properties, "Error": 0}.
 /// </summary>
 public abstract class ApiRequest : BaseModel
 {
@@ -35,7 +35,8 @@ public abstract class ApiRequest : BaseModel
     public void Request<T>(Action<T> onSuccess = null, Action<int> onError = null) where T : ApiResponse, new()
     {
         //Chuyển qua ByteArray
-        string json = _responseBuilder.GetDict().ToJson();
+        var dict = _responseBuilder != null ? _responseBuilder.GetDict() : new Dictionary<string, object> { { "Content", this.GetDict() }, { "Error", 0 } };
+        string json = dict.ToJson();
         Debug.Log(json);
         var bytes = System.Text.Encoding.UTF8.GetBytes(json);
 
@@ -116,11 +117,10 @@ public abstract class ApiRequest : BaseModel
     }
 
     /// <summary>
-    /// format is passed to string.Format, so braces in logged text (such as raw server replies) can
-    /// cause it to throw.
+    /// format is passed to string.Format only when param is given, so raw server replies are logged as they are.
     /// </summary>
     private void Log(string format, params object[] param)
     {
-        Debug.Log("[" + System.DateTime.Now + "] " + string.Format(format, param));
+        Debug.Log("[" + System.DateTime.Now + "] " + (param.Length > 0 ? string.Format(format, param) : format));
     }
 }

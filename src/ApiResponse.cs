@@ -4,5 +4,5 @@
 /// </summary>
 public class ApiResponse : BaseModel
 {
-
+    public int Error { get; set; }
 }

@@ -1,0 +1,5 @@
+public enum ConnectError
+{
+    ConnectFailed,
+    Timeout
+}

@@ -1,0 +1,4 @@
+public static class Constants
+{
+    public static string ServerUrl = "http://127.0.0.1:5080";
+}
