@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BackgroundMove : MonoBehaviour
+{
+    public float normalSpeed;
+    public float slowSpeed;
+}

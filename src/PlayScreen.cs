@@ -1,0 +1,8 @@
+public class PlayScreen : UI.Screen
+{
+    public override void OnShow(params object[] data)
+    {
+        base.OnShow(data);
+        EventNotifier.Instance.Notify("ShowPlayScreen");
+    }
+}
