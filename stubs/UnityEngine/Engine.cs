@@ -293,8 +293,14 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath { get; set; } =
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
+        static string _persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
+
+        /// <summary>Exists whenever it is read, as Unity's does.</summary>
+        public static string persistentDataPath
+        {
+            get { Directory.CreateDirectory(_persistentDataPath); return _persistentDataPath; }
+            set { _persistentDataPath = value; }
+        }
 
         public static void Quit() { Engine.QuitRequested = true; }
     }

@@ -38,7 +38,6 @@ namespace UnityEngine
                 Values.Remove(key);
             else
                 Values[key] = value;
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(_file, JsonSerializer.Serialize(_values));
         }
 
