@@ -28,13 +28,16 @@ public static class GameHarness
             {
                 foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    var value = field.IsLiteral || field.IsInitOnly ? null : field.GetValue(null);
-                    if (value != null && !value.GetType().IsValueType && (value.GetType().Assembly == assembly || value.GetType().Assembly == typeof(UIController).Assembly))
+                    var value = field.IsLiteral ? null : field.GetValue(null);
+                    if (value is System.Collections.IDictionary cache && assembly == typeof(Engine).Assembly)
+                        cache.Clear();
+                    else if (value != null && !field.IsInitOnly && !value.GetType().IsValueType && (value.GetType().Assembly == assembly || value.GetType().Assembly == typeof(UIController).Assembly))
                         field.SetValue(null, null);
                 }
             }
         }
         typeof(UIButton).GetField("_isProcessing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        typeof(PlayerPrefs).GetField("_file", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
     }
 
