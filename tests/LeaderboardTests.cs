@@ -66,6 +66,21 @@ public class LeaderboardTests : IDisposable
         }
     }
 
+    [Fact]
+    public void ApiCacheAsksTheServerAgainOnceItsPeriodIsOver()
+    {
+        Register("Ann");
+        var cache = new ApiCache();
+        GetRanksResponseProto reply = null;
+        cache.Request<GetRanksResponseProto>("/GetRanksProto", new GetRanksRequestProto { LeaderboardId = 2 }, r => reply = r, 0.2f);
+        Assert.True(GameHarness.RunUntil(() => reply != null) && reply.Ranks.Count == 0);
+        Service<LeaderboardService>.Instance.PostScore(2, 10);
+        GameHarness.RunUntil(() => false, 0.5f);
+        reply = null;
+        cache.Request<GetRanksResponseProto>("/GetRanksProto", new GetRanksRequestProto { LeaderboardId = 2 }, r => reply = r, 0.2f);
+        Assert.True(GameHarness.RunUntil(() => reply != null) && reply.Ranks.Count == 1);
+    }
+
     private static void Register(string name)
     {
         bool done = false;
