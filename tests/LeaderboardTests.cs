@@ -72,12 +72,14 @@ public class LeaderboardTests : IDisposable
         Register("Ann");
         var cache = new ApiCache();
         GetRanksResponseProto reply = null;
-        cache.Request<GetRanksResponseProto>("/GetRanksProto", new GetRanksRequestProto { LeaderboardId = 2 }, r => reply = r, 0.2f);
+        Action ask = () => cache.Request<GetRanksResponseProto>("/GetRanksProto", new GetRanksRequestProto { LeaderboardId = 1 }, r => reply = r, 0.2f);
+        ask();
         Assert.True(GameHarness.RunUntil(() => reply != null) && reply.Ranks.Count == 0);
-        Service<LeaderboardService>.Instance.PostScore(2, 10);
-        GameHarness.RunUntil(() => false, 0.5f);
+        Service<LeaderboardService>.Instance.PostScore(1, 10);
+        Assert.True(GameHarness.RunUntil(() => Ranks(new LeaderboardService()) == "Ann 10"));
+        GameHarness.RunUntil(() => false, 0.3f);
         reply = null;
-        cache.Request<GetRanksResponseProto>("/GetRanksProto", new GetRanksRequestProto { LeaderboardId = 2 }, r => reply = r, 0.2f);
+        ask();
         Assert.True(GameHarness.RunUntil(() => reply != null) && reply.Ranks.Count == 1);
     }
 
