@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -62,16 +63,19 @@ public static class GameHarness
             Engine.Frame(FrameTime);
     }
 
-    /// <summary>Runs frames, sleeping a little between them so replies from other threads arrive, until the condition holds.</summary>
+    /// <summary>Runs frames at the pace of the clock, so replies from other threads arrive in game time as they would, until the condition holds.</summary>
     public static bool RunUntil(Func<bool> condition, float seconds = 5)
     {
-        var end = DateTime.UtcNow.AddSeconds(seconds);
+        var clock = Stopwatch.StartNew();
+        double last = 0;
         while (!condition())
         {
-            if (DateTime.UtcNow > end)
+            if (clock.Elapsed.TotalSeconds > seconds)
                 return false;
-            Engine.Frame(FrameTime);
             Thread.Sleep(2);
+            double now = clock.Elapsed.TotalSeconds;
+            Engine.Frame((float)(now - last));
+            last = now;
         }
         return true;
     }

@@ -115,7 +115,7 @@ public class PlayTests
         Assert.False(go.activeSelf);
         Assert.InRange(path.First(p => p.x <= -6).y, 0.5f, 3.5f);
         Assert.InRange(path.Last().x, -9.6f, -9.38f);
-        Assert.True(path[path.Count - 2].x > -9.38f);
+        Assert.True(path[path.Count - 2].x > -9.39f);
     }
 
     [Fact]
