@@ -134,22 +134,10 @@ namespace UnityEngine
             else if (value is IList list && (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))))
             {
                 var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var copies = new ArrayList();
+                var copies = new List<object>();
                 foreach (var item in list)
                     copies.Add(Copy(item, element, map, out var c) ? c : item);
-                if (type.IsArray)
-                {
-                    var array = Array.CreateInstance(element, copies.Count);
-                    copies.CopyTo(array);
-                    result = array;
-                }
-                else
-                {
-                    var newList = (IList)Activator.CreateInstance(type);
-                    foreach (var item in copies)
-                        newList.Add(item);
-                    result = newList;
-                }
+                result = NewList(type, element, copies);
             }
             else if (value.GetType().IsDefined(typeof(SerializableAttribute), false) || value is UnityEventBase)
             {
@@ -159,6 +147,20 @@ namespace UnityEngine
             else
                 return false;
             return true;
+        }
+
+        /// <summary>An array or a List&lt;T&gt; of the given type holding the items.</summary>
+        internal static IList NewList(Type type, Type element, List<object> items)
+        {
+            var list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (type.IsArray)
+                    list[i] = items[i];
+                else
+                    list.Add(items[i]);
+            }
+            return list;
         }
 
         internal static object New(Type type)
@@ -295,17 +297,7 @@ namespace UnityEngine
             if (e.ValueKind == JsonValueKind.Array)
             {
                 var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var items = e.EnumerateArray().Select(x => Convert(x, element, root)).ToArray();
-                if (type.IsArray)
-                {
-                    var array = Array.CreateInstance(element, items.Length);
-                    Array.Copy(items, array, items.Length);
-                    return array;
-                }
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (var item in items)
-                    list.Add(item);
-                return list;
+                return Cloner.NewList(type, element, e.EnumerateArray().Select(x => Convert(x, element, root)).ToList());
             }
             var instance = Cloner.New(type);
             foreach (var property in e.EnumerateObject())
