@@ -105,9 +105,14 @@ public static class Program
         }
     }
 
-    static Transform Find(string name)
+    /// <summary>
+    /// A name, or a path "Parent/Child" from the first object of that parent's name that holds it.
+    /// </summary>
+    static Transform Find(string path)
     {
-        return GameObject.FindObjectsOfType<Transform>().FirstOrDefault(x => x.name == name);
+        string[] parts = path.Split('/', 2);
+        return GameObject.FindObjectsOfType<Transform>().Where(x => x.name == parts[0])
+            .Select(x => parts.Length > 1 ? x.Find(parts[1]) : x).FirstOrDefault(x => x != null);
     }
 
     static void Print()
