@@ -32,7 +32,7 @@ namespace UnityEngine
             pendingKeys = new HashSet<KeyCode>();
 
             var objects = Scene.ToArray();
-            foreach (var behaviour in Running(objects).Where(b => !b.started).ToArray())
+            foreach (var behaviour in Running(objects).Where(b => !b.started && !Doomed(b)).ToArray())
             {
                 behaviour.started = true;
                 var result = CallLifecycle(behaviour, "Start");
@@ -106,6 +106,15 @@ namespace UnityEngine
             return objects.Where(g => !g.destroyed && g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<MonoBehaviour>())
                 .Where(b => b.awoken && b.enabled && !b.destroyed);
+        }
+
+        /// <summary>As in Unity, a behaviour destroyed before its first frame (in Awake, say) never starts.</summary>
+        static bool Doomed(Component component)
+        {
+            for (var t = component.transform; t != null; t = t.parent)
+                if (destroyQueue.Contains(t.gameObject))
+                    return true;
+            return destroyQueue.Contains(component);
         }
 
         internal static void Propagate(GameObject g, bool on, bool root = false)

@@ -98,11 +98,27 @@ namespace UnityEngine.EventSystems
     /// <summary>Engine.Click delivers clicks only while the current event system is active and enabled.</summary>
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
+        static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
+
+        /// <summary>As in Unity, the first enabled event system; a later one does not take over.</summary>
+        public static EventSystem current
+        {
+            get { return enabledSystems.Count > 0 ? enabledSystems[0] : null; }
+            set
+            {
+                if (enabledSystems.Remove(value))
+                    enabledSystems.Insert(0, value);
+            }
+        }
 
         void OnEnable()
         {
-            current = this;
+            enabledSystems.Add(this);
+        }
+
+        void OnDisable()
+        {
+            enabledSystems.Remove(this);
         }
     }
 }
