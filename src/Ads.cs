@@ -42,11 +42,15 @@ public class Ads : MonoBehaviour, IAds
     void Awake()
     {
         // Only the first instance becomes the singleton and survives scene loads; later copies
-        // stay but are never returned.
+        // are destroyed.
         if (_instance == null)
         {
             _instance = this;
             DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 

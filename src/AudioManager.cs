@@ -39,8 +39,8 @@ public interface IAudioManager
 }
 
 /// <summary>
-/// The first instance to wake becomes Instance. Each instance owns a pool of ten sound sources and
-/// one music source on its own GameObject.
+/// The first instance to wake becomes Instance and owns a pool of ten sound sources and one music
+/// source on its own GameObject.
 /// </summary>
 public class AudioManager : MonoBehaviour, IAudioManager
 {
@@ -91,7 +91,7 @@ public class AudioManager : MonoBehaviour, IAudioManager
     }
 
     /// <summary>
-    /// Every instance builds its own sources, whether or not it became Instance.
+    /// Only the instance that became Instance builds its sources; later copies are destroyed.
     /// </summary>
     void Awake()
     {
@@ -100,6 +100,11 @@ public class AudioManager : MonoBehaviour, IAudioManager
         {
             instance = this;
             DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+            return;
         }
 
         // At most ten sound effects play at once. When all ten are busy, further PlaySound calls

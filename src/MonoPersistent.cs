@@ -10,11 +10,14 @@ public abstract class MonoPersistent<T> : MonoBehaviour
 		}
 	}
 	public void Awake() {
-		// Only the first instance is registered and kept across scenes; later copies still run
-		// OnAwake but are not destroyed.
+		// Only the first instance is registered and kept across scenes; later copies are destroyed
+		// without running OnAwake.
 		if(instance == null) {
 			instance = gameObject.GetComponent<T>();
 			DontDestroyOnLoad(gameObject);
+		} else {
+			Destroy(gameObject);
+			return;
 		}
 		OnAwake();
 	}

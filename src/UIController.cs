@@ -15,7 +15,8 @@ using Firebase.Analytics;
 
 /// <summary>
 /// Singleton that owns screens, popups, elements, the input lock, fades, loading and the back
-/// stack. Only the first instance registers itself and survives scene loads.
+/// stack. Only the first instance registers itself and survives scene loads; later copies are
+/// destroyed.
 /// </summary>
 public class UIController : MonoBehaviour, IUIController
 {
@@ -60,6 +61,10 @@ public class UIController : MonoBehaviour, IUIController
             instance = this;
             GameObject.DontDestroyOnLoad(this.gameObject);
             this.Init();
+        }
+        else
+        {
+            GameObject.Destroy(this.gameObject);
         }
     }
 

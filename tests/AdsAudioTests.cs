@@ -95,6 +95,17 @@ public class AdsAudioTests : IDisposable
     }
 
     [Fact]
+    public void MainLoadedAgainKeepsOneAdsWithOneBanner()
+    {
+        Start();
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Main"));
+        Assert.True(RunUntil(() => Ads.Instance.IsRewardVideoLoaded()));
+        Run(2);
+        Assert.Single(Log().Split('\n'), line => line.Contains("[BannerView] loaded"));
+        Assert.Single(Log().Split('\n'), line => line.Contains("[MobileAds] Initialize"));
+    }
+
+    [Fact]
     public void TestPanelLoadsAndShowsEachFacebookAdForATypedUnitId()
     {
         Start();

@@ -151,4 +151,20 @@ public class UiTests
         Run(1);
         Assert.Null(Find("YesButton"));
     }
+
+    [Fact]
+    public void MainLoadedAgainLeavesOneUIControllerGameControllerAndAudioManager()
+    {
+        Start();
+        Click("StartButton");
+        Object.Instantiate(Resources.Load<GameObject>("Main"));
+        Run(2);
+        Assert.IsType<MapScreen>(UIController.Instance.GetCurrentScreen());
+        Assert.Single(Object.FindObjectsOfType<AudioManager>());
+        Back();
+        Assert.Single(Screen().Split('\n'), text => text == "Do you want to quit?");
+        Click("NoButton");
+        Click("Stage1");
+        Assert.IsType<UpgradeScreen>(UIController.Instance.GetCurrentScreen());
+    }
 }
