@@ -16,7 +16,11 @@ public class AdmobInterstitial : AdmobComponent, IAdUnit
     {
         String unitId = GetUnitId();
         if (string.IsNullOrEmpty(unitId))
+        {
+            // With no unit id nothing can load, so the request fails at once.
+            callback.Execute(false);
             return;
+        }
 
         _requestCallback = callback;
 

@@ -26,8 +26,25 @@ public class AdmobRewardVideo : AdmobComponent, IAdUnit
         _rewardVideo.OnAdLoaded += OnAdLoaded;
         _rewardVideo.OnAdFailedToLoad += OnAdFailedToLoad;
         // Only this event marks the video as earned, so closing early reports false.
-        _rewardVideo.OnAdRewarded += (sender, e) => { _playSuccess = true; };
+        _rewardVideo.OnAdRewarded += OnAdRewarded;
         _rewardVideo.OnAdClosed += OnAdClosed;
+    }
+
+    // The instance is shared, so its handlers go with this component.
+    void OnDestroy()
+    {
+        if (_rewardVideo != null)
+        {
+            _rewardVideo.OnAdLoaded -= OnAdLoaded;
+            _rewardVideo.OnAdFailedToLoad -= OnAdFailedToLoad;
+            _rewardVideo.OnAdRewarded -= OnAdRewarded;
+            _rewardVideo.OnAdClosed -= OnAdClosed;
+        }
+    }
+
+    void OnAdRewarded(object sender, EventArgs e)
+    {
+        _playSuccess = true;
     }
 
     void OnAdLoaded(object sender, EventArgs e)

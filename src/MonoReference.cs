@@ -20,9 +20,10 @@ public abstract class MonoReference<T> : MonoBehaviour
 
 	public void OnDestroy() {
 		OnDestroyObj();
-		// Any instance that is destroyed clears the static reference, even one that was never
-		// registered.
-		instance = null;
+		// Only the registered instance clears the static reference.
+		if(instance == this as T) {
+			instance = null;
+		}
 	}
     public virtual void OnAwake() { }
     public virtual void OnDestroyObj() { }
