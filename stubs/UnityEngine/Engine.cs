@@ -98,7 +98,6 @@ namespace UnityEngine
             Time.frameCount = 0;
             Time.timeScale = 1;
             QuitRequested = false;
-            EventSystem.current = null;
         }
 
         static IEnumerable<MonoBehaviour> Running(GameObject[] objects)
