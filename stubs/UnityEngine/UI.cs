@@ -104,11 +104,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { return enabledSystems.Count > 0 ? enabledSystems[0] : null; }
-            set
-            {
-                if (enabledSystems.Remove(value))
-                    enabledSystems.Insert(0, value);
-            }
         }
 
         void OnEnable()
