@@ -30,7 +30,7 @@ public class Api
         // _url is appended to Constants.ServerUrl, so it must begin with the path separator.
         var url = Constants.ServerUrl + _url;
 
-        var bytes = new Dictionary<string, string>();
+        var header = new Dictionary<string, string>();
 
         // Every ShowLoading is matched by exactly one HideLoading, on either the success path or
         // the error path.
@@ -39,7 +39,7 @@ public class Api
         using (MemoryStream stream = new MemoryStream())
         {
             request.WriteTo(stream); // Hàm của Google
-            HttpClient.Instance.Post(url, stream.ToArray(), bytes, data =>
+            HttpClient.Instance.Post(url, stream.ToArray(), header, data =>
             {
                 HideLoading();
                 var t = typeof(T);

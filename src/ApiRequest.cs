@@ -43,11 +43,11 @@ public abstract class ApiRequest : BaseModel
         Dictionary<string, string> header = GetHeader();
         var url = Constants.ServerUrl + GetUrl();
         ShowLoading();
-        HttpClient.Instance.Post(url, bytes, header, written =>
+        HttpClient.Instance.Post(url, bytes, header, data =>
         {
             //Chuyển thành String
             HideLoading();
-            string txt = System.Text.Encoding.UTF8.GetString(written);
+            string txt = System.Text.Encoding.UTF8.GetString(data);
 
             var response = JsonParser.FromJson<T>(txt);
 
