@@ -326,7 +326,6 @@ public class Ads : MonoBehaviour, IAds
         GetInput((string unitId) =>
         {
             AudienceNetwork.InterstitialAd interstitialAd = new AudienceNetwork.InterstitialAd(unitId);
-            interstitialAd = interstitialAd;
             // Register OnLoad delegate
             interstitialAd.Register(gameObject);
             interstitialAd.InterstitialAdDidLoad = delegate ()
