@@ -34,18 +34,17 @@ public class ApiCache
     
     public void Request<T>(string url, IMessage request, Action<T> onSuccess, float cacheTime)
     {
-        var api = url;
         CacheInfo data = null;
         // Entries are keyed only by URL, so two requests with different bodies to the same URL
         // share one cached reply.
-        if (_cache.ContainsKey(api))
+        if (_cache.ContainsKey(url))
         {
-            data = _cache[api];
+            data = _cache[url];
         }
         else
         {
             data = new CacheInfo();
-            _cache[api] = data;
+            _cache[url] = data;
         }
         // cacheTime is in seconds and is compared against millisecond timestamps. Example: 30
         // seconds stored at 1000 stays valid until 31000.
