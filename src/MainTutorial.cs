@@ -28,10 +28,10 @@ public class MainTutorial : TutorialAction
                         // Both components must be on the icon's parent, or setting enabled throws.
                         // They stay off while the pointer is shown and are turned back on after
                         // the click.
-                        var contentSizeFiler = firstStage.transform.parent.GetComponent<ContentSizeFitter>();
+                        var contentSizeFitter = firstStage.transform.parent.GetComponent<ContentSizeFitter>();
                         var gridLayout = firstStage.transform.parent.GetComponent<GridLayoutGroup>();
 
-                        contentSizeFiler.enabled = false;
+                        contentSizeFitter.enabled = false;
                         gridLayout.enabled = false;
 
                         ShowPointer(firstStage.gameObject, firstStage.GetComponent<UIButton>(), (pointer) =>
@@ -40,7 +40,7 @@ public class MainTutorial : TutorialAction
                         }, () =>
                         {
                             gridLayout.enabled = true;
-                            contentSizeFiler.enabled = true;
+                            contentSizeFitter.enabled = true;
 
                             LockUntilEvent("ShowUpgradeScreen", () =>
                             {
