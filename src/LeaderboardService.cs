@@ -57,7 +57,7 @@ public class LeaderboardService : Service<LeaderboardService>
 			};
 
 			request.SetRequestInBackground(true);
-			request.Request((Action)null, (Action<int>)null);
+			request.Request(null, null);
 		}
 	}
 }
